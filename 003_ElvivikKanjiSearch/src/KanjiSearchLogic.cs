@@ -110,6 +110,12 @@ namespace Elvivik.KanjiSearch
             return "concat('" + value.Replace("'", "',\"'\",'") + "')";
         }
 
+        // Même intervalle exclusif que LoadWithXPathDoc et SearchAndInsert
+        public static Boolean IsKanji(char c)
+        {
+            return c > 0x3400 && c < 0x9FB3;
+        }
+
         private void LoadWithXPathDoc(String input, String dico,
                                         Boolean permitDuplicates)
         {

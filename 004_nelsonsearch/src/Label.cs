@@ -194,7 +194,7 @@ namespace nelson_search
 			// If the combo text has no mapping, TryGetValue leaves dicoType null and the search
 			// still runs with it.
 			References.UserDicoNameToRealNameMapping.TryGetValue(References.ApplicationDictionaryCombox.Text,out dicoType);
-			References.KanjiSearchModule.Search(saisieSB.ToString(), dicoType, results, Behavior.KanjiDescriptorPreffered);
+			References.KanjiSearchModule.Search(saisieSB.ToString(), dicoType, results, Behavior.LISTE_SIMPLE);
 			results.Flush();
 			References.ApplicationTextOutput.Text = results.ToString();
 			results.Close();
@@ -231,13 +231,14 @@ namespace nelson_search
 		public void OnClick(object sender, EventArgs e)
 		{
 			StringWriter results = new StringWriter();
-			References.KanjiSearchModule.Search(References.ApplicationTextInput.Text, "nelson_n", results, Behavior.KanjiDescriptorPreffered);
+			References.KanjiSearchModule.Search(References.ApplicationTextInput.Text, "nelson_n", results, Behavior.LISTE_SIMPLE);
 			string resultatClic = results.ToString();
 			results = new StringWriter();
 			References.KanjiSearchModule.SearchAndInsert(resultatClic, "sh_kk", results);
 			resultatClic = results.ToString();
-			Regex re = new Regex(@"^(.){1}\{(\d{1,4})\}\s{1}(\d{1,4})$");
-			re.Replace(resultatClic, @"<tr><td>$1</td><td>$2</td><td>$3</td></tr>");
+			// Line by line; the '\0' end marker of SearchAndInsert is dropped so that the last line matches too.
+			Regex re = new Regex(@"^(.){1}\{(\d{1,4})\}\s{1}(\d{1,4})$", RegexOptions.Multiline);
+			resultatClic = re.Replace(resultatClic.TrimEnd('\0'), @"<tr><td>$1</td><td>$2</td><td>$3</td></tr>");
 			Regex re2 = new Regex(@"\D+(\d)+.*^$");
 			re2.Replace(resultatClic, "A");
 			References.ApplicationTextOutput.Text = resultatClic;
@@ -280,7 +281,7 @@ namespace nelson_search
 			StringWriter results = new StringWriter();
 			// The output of the first lookup in the fixed dictionary becomes the input of the
 			// second lookup, which inserts the kana readings.
-			References.KanjiSearchModule.Search(References.ApplicationTextInput.Text, "nelson_n", results, Behavior.KanjiDescriptorPreffered);
+			References.KanjiSearchModule.Search(References.ApplicationTextInput.Text, "nelson_n", results, Behavior.LISTE_SIMPLE);
 			string resultatClic = results.ToString();
 			results = new StringWriter();
 			References.KanjiSearchModule.SearchAndInsert(resultatClic, "sh_kk", results);

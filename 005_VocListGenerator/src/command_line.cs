@@ -1,6 +1,5 @@
 using System;
 
-using ZenreVan;
 namespace VocListGenerator
 {
     class command_line
