@@ -57,7 +57,7 @@ namespace Elvivik.KanjiSearch
         }
 
         public XPathDocument xpathdoc { get; set; }
-        public SearchOutputFormater OutputFormater { get; set; }
+        public SearchOutputFormater OutputFormater { get { return outputFormater; } set { outputFormater = value; } }
 
         /// <summary>
         /// One entry per kanji occurrence and per matching dic_ref, in input order. The output
