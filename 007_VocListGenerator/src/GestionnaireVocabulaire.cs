@@ -232,6 +232,7 @@ namespace VocListGenerator
 
         public override void CleanConfigFile()
         {
+            base.CleanConfigFile();
         }
 
         /// <summary>
