@@ -7,24 +7,9 @@ using Xunit;
 
 namespace Tests
 {
-    public class NelsonSearchTests : IDisposable
+    // exclude.txt is read and written in the working folder.
+    public class NelsonSearchTests : DossierDeTravail
     {
-        private readonly string ancienDossier = Environment.CurrentDirectory;
-        private readonly string dossier = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-
-        public NelsonSearchTests()
-        {
-            // exclude.txt is read and written in the working folder.
-            Directory.CreateDirectory(dossier);
-            Environment.CurrentDirectory = dossier;
-        }
-
-        public void Dispose()
-        {
-            Environment.CurrentDirectory = ancienDossier;
-            Directory.Delete(dossier, true);
-        }
-
         private static FenetrePrincipale Fenetre(string input)
         {
             FenetrePrincipale fenetre = new FenetrePrincipale();
@@ -103,15 +88,18 @@ namespace Tests
                 dialog.Controls.OfType<Button>().Single().PerformClick();
             };
             timer.Start();
-            ToolStripMenuItem liste = Menu(fenetre, "Liste d'exclusion");
-            liste.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "Ajouter à la liste d'exclusion").PerformClick();
+            ElementDeLaListe(fenetre, "Ajouter à la liste d'exclusion").PerformClick();
             timer.Dispose();
+        }
+
+        private static ToolStripMenuItem ElementDeLaListe(FenetrePrincipale fenetre, string text)
+        {
+            return Menu(fenetre, "Liste d'exclusion").DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == text);
         }
 
         private static void ChercherAvecLaListe(FenetrePrincipale fenetre)
         {
-            ToolStripMenuItem liste = Menu(fenetre, "Liste d'exclusion");
-            liste.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "Chercher en utilisant la liste").PerformClick();
+            ElementDeLaListe(fenetre, "Chercher en utilisant la liste").PerformClick();
         }
 
         [Fact]

@@ -7,23 +7,13 @@ using Xunit;
 
 namespace Tests
 {
-    public class VocgenTests : IDisposable
+    public class VocgenTests : DossierDeTravail
     {
-        private readonly string ancienDossier = Environment.CurrentDirectory;
-        private readonly string dossier = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-
         public VocgenTests()
         {
-            Directory.CreateDirectory(dossier);
             File.WriteAllText(Path.Combine(dossier, "include.txt"), "voc1.txt=base\r\nvoc2.txt=deux");
             File.WriteAllText(Path.Combine(dossier, "voc1.txt"), "日本@にほん@Japon\n本@ほん@livre\n@ひらがな@hiragana\n");
             File.WriteAllText(Path.Combine(dossier, "voc2.txt"), "語@ご@langue\n");
-        }
-
-        public void Dispose()
-        {
-            Environment.CurrentDirectory = ancienDossier;
-            Directory.Delete(dossier, true);
         }
 
         private string Vocgen(string arguments)
@@ -91,7 +81,6 @@ namespace Tests
         [Fact]
         public void SourcesSetByACallingProgram()
         {
-            Environment.CurrentDirectory = dossier;
             File.WriteAllText("anon.txt", "猫@ねこ@chat\n");
             GestionnaireVocabulaire gest = new GestionnaireVocabulaire("include.txt");
             gest.AddPermanentSource("voc2.txt", "trois");
@@ -110,7 +99,6 @@ namespace Tests
         [Fact]
         public void VocListHandlerOnItsOwn()
         {
-            Environment.CurrentDirectory = dossier;
             VocListHandler handler = new VocListHandler();
             handler.SetUsedSourceByName("deux");
             handler.DumpExerciceIntoFile(-1, 1, "seul.txt");
