@@ -94,6 +94,13 @@ namespace Tests
             gest.ResetAllSource();
             gest.DumpExerciceIntoFile(-1, ExerciceType.FRANCAIS, "vide.txt");
             Assert.Empty(Lire("vide.txt"));
+
+            // A name registered twice takes the file of its last line.
+            gest.AddPermanentSource("voc2.txt", "base");
+            gest.Reload();
+            gest.SetUsedSourceByName("base");
+            gest.DumpExerciceIntoFile(-1, ExerciceType.FRANCAIS, "base.txt");
+            Assert.Equal(new[] { "1. langue" }, Lire("base.txt"));
         }
 
         [Fact]

@@ -44,7 +44,7 @@ namespace VocListGenerator
             foreach (String[] pair in conf)
             {
                 //inscrit les nom des fichier
-                logicToPhysic.Add(pair[1], pair[0]);
+                logicToPhysic[pair[1]] = pair[0];
             }
         }
 
@@ -330,7 +330,7 @@ namespace VocListGenerator
             foreach (String[] pair in conf)
             {
                 //inscrit les nom des fichier
-                logicToPhysic.Add(pair[1], pair[0]);
+                logicToPhysic[pair[1]] = pair[0];
             }
         }
     }
