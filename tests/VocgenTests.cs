@@ -111,6 +111,11 @@ namespace Tests
             handler.DumpExerciceIntoFile(-1, 1, "seul.txt");
             Assert.Equal(new[] { "1. ご" }, Lire("seul.txt"));
             Assert.Equal(new[] { "1. ご langue 語" }, Lire("seul_correction.txt"));
+
+            // Each draw reads include.txt again, and Reload keeps the selection.
+            Assert.Equal(new[] { "base", "deux" }, handler.ListModule());
+            handler.Reload();
+            Assert.Equal(new[] { "ご" }, handler.GetSuffledList3(-1).Select(mot => mot[1]));
         }
     }
 }

@@ -44,8 +44,8 @@ namespace VocListGenerator
         /// </summary>
         public VocListHandler()
         {
-            // Fills namedSources from the config file; entries are appended, so a second load
-            // without clearing duplicates them.
+            // Fills namedSources from the config file; a later load adds only the entries that are
+            // not registered yet.
             load();
         }
 
@@ -147,22 +147,21 @@ namespace VocListGenerator
                         first = true;
                         // The loop stops one line early because Peek is -1 on the last line; that
                         // line is added after the loop. On an empty file ligne is null there and
-                        // the Split throws, which the catch below prints.
+                        // nothing is added.
                         while ((ligne = fichier.ReadLine()) != null && fichier.Peek() != -1)
                         {
                             // A line read while first is false is skipped. This catches the empty
                             // string ReadLine returns for the "\n" half of a "\r\n" pair when Peek
                             // first saw the '\r' (13).
                             if (first)
-                                namedSources.Add(new RegisteredValue(ligne.Split('=')[0],ligne.Split('=')[1]));
+                                AddConfigSource(ligne);
                             else
                                 first = true;
                             if (fichier.Peek() == 13)
                                 first = false;
                         }
-                        // Each line must contain '='; without one, index 1 throws and the rest of
-                        // the file is dropped.
-                        namedSources.Add(new RegisteredValue(ligne.Split('=')[0], ligne.Split('=')[1]));
+                        if (ligne != null)
+                            AddConfigSource(ligne);
                         fichier.Close();
                     }
                 }
@@ -218,6 +217,17 @@ namespace VocListGenerator
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// inscrit une ligne "fichier=nom" du fichier de configuration, sauf si elle est déjà
+        /// inscrite ; une ligne sans '=' est ignorée
+        /// </summary>
+        private void AddConfigSource(String ligne)
+        {
+            String[] pair = ligne.Split('=');
+            if (pair.Length > 1 && !namedSources.Exists(rv => rv.file == pair[0] && rv.name == pair[1]))
+                namedSources.Add(new RegisteredValue(pair[0], pair[1]));
         }
 
         public virtual void AddPermanentSource(String filename, String name)
@@ -350,17 +360,16 @@ namespace VocListGenerator
             namedSources.CopyTo(tmp);
             namedSources.Clear();
             load();
+            foreach (RegisteredValue rv in namedSources)
+            {
+                // load creates new objects, so an old entry is matched by its file and name.
+                if (Array.Exists(tmp, old => old.b && old.file == rv.file && old.name == rv.name))
+                    rv.b = true;
+            }
+
             foreach (RegisteredValue rv in tmp)
             {
                 rv.b = false;
-            }
-
-            foreach (RegisteredValue rv in namedSources)
-            {
-                // Contains compares references, and load creates new objects, so no new entry ever
-                // matches an old one here.
-                if (((IList<RegisteredValue>)tmp).Contains(rv))
-                    rv.b = true;
             }
         }
     }
