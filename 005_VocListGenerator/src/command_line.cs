@@ -19,31 +19,32 @@ namespace VocListGenerator
             for (int i = 0; i < args.Length; i++)
             {
                 // Each switch reads its value from args[i + 1] without skipping it, so a value
-                // beginning with "-" is parsed again as a switch; a switch given last, or an empty
-                // argument, throws when indexed.
-                if (args[i].Substring(0, 1).Equals("-"))
+                // beginning with "-" is parsed again as a switch; a switch given last gets null and
+                // keeps its default. An empty argument or a lone "-" is no switch.
+                string valeur = i + 1 < args.Length ? args[i + 1] : null;
+                if (args[i].Length > 1 && args[i].Substring(0, 1).Equals("-"))
                 {
                     switch (args[i].Substring(1,1))
                     {
                         case "f" :
                             // A missing declaration file silently falls back to "include.txt";
                             // whether that exists is only checked after parsing.
-                            if (System.IO.File.Exists(args[i + 1]))
-                                arg_filename = args[i + 1];
+                            if (System.IO.File.Exists(valeur))
+                                arg_filename = valeur;
                             else
                                 arg_filename = "include.txt";
                             break;
                         case "n" :
                             // -1 is kept as the "use every word" value when the count is absent or
                             // unparsable.
-                            if (!Int32.TryParse(args[i + 1], out nbWords))
+                            if (!Int32.TryParse(valeur, out nbWords))
                                 nbWords = -1;
                             break;
                         case "e" :
-                            arg_exname = args[i + 1];
+                            arg_exname = valeur ?? arg_exname;
                             break;
                         case "t" :
-                            if (!Int32.TryParse(args[i + 1], out type))
+                            if (!Int32.TryParse(valeur, out type))
                                 type = 0;
                             break;
                         case "c" :

@@ -44,10 +44,10 @@ namespace VocListGenerator
                         bool first = true;
 
                         // Same last-line handling as the handler: the final line is added after
-                        // the loop, and an empty file throws inside the try.
+                        // the loop; an empty file and a line without '=' add nothing.
                         while ((ligne = fichier.ReadLine()) != null && fichier.Peek() != -1)
                         {
-                            if (first)
+                            if (first && ligne.Contains("="))
                             {
                                 String[] tmp = new String[2];
                                 tmp[0] = ligne.Split('=')[0];
@@ -62,10 +62,13 @@ namespace VocListGenerator
                                 first = false;
                         }
 
-                        String[] t = new String[2];
-                        t[0] = ligne.Split('=')[0];
-                        t[1] = ligne.Split('=')[1];
-                        sources.Add(t);
+                        if (ligne != null && ligne.Contains("="))
+                        {
+                            String[] t = new String[2];
+                            t[0] = ligne.Split('=')[0];
+                            t[1] = ligne.Split('=')[1];
+                            sources.Add(t);
+                        }
 
                         fichier.Close();
                     }
