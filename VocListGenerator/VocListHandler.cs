@@ -13,13 +13,13 @@ namespace VocListGenerator
     {
         public String file;
         public String name;
-        public bool b;
+        public bool used;
 
-        public RegisteredValue(String file, String name, bool b)
+        public RegisteredValue(String file, String name, bool used)
         {
             this.file = file;
             this.name = name;
-            this.b = b;
+            this.used = used;
         }
 
         /// <summary>
@@ -176,7 +176,7 @@ namespace VocListGenerator
             // Only sources marked as used have their words loaded.
             foreach (RegisteredValue rv in namedSources)
             {
-                if (rv.b)
+                if (rv.used)
                 {
                     String cible = System.Environment.CurrentDirectory + "\\" + rv.file;
 
@@ -253,7 +253,7 @@ namespace VocListGenerator
                 {
                     // Matching is by display name; every source with that name is selected.
                     if (rv.name == name)
-                        rv.b = true;
+                        rv.used = true;
                 }
             }
         }
@@ -262,7 +262,7 @@ namespace VocListGenerator
             foreach (RegisteredValue rv in namedSources)
             {
                 if (name.CompareTo(rv.name) == 0)
-                    rv.b = true;
+                    rv.used = true;
             }
         }
 
@@ -277,7 +277,7 @@ namespace VocListGenerator
         {
             foreach (RegisteredValue rv in namedSources)
             {
-                rv.b = false;
+                rv.used = false;
             }
         }
 
@@ -363,13 +363,13 @@ namespace VocListGenerator
             foreach (RegisteredValue rv in namedSources)
             {
                 // load creates new objects, so an old entry is matched by its file and name.
-                if (Array.Exists(tmp, old => old.b && old.file == rv.file && old.name == rv.name))
-                    rv.b = true;
+                if (Array.Exists(tmp, old => old.used && old.file == rv.file && old.name == rv.name))
+                    rv.used = true;
             }
 
             foreach (RegisteredValue rv in tmp)
             {
-                rv.b = false;
+                rv.used = false;
             }
         }
     }
