@@ -156,7 +156,7 @@ namespace Elvivik.KanjiSearch
                             {
                                 try
                                 {
-                                    ret = Convert.ToInt64(result.Current.Value.ToString());
+                                    ret = Convert.ToInt64(result.Current.Value);
                                     // For example, number 1234 becomes 39488. Preceded by a found
                                     // kanji, it becomes 39492 (bit 0x4 set).
                                     ret = ret << 5;
@@ -242,7 +242,7 @@ namespace Elvivik.KanjiSearch
                 result.MoveNext();
                 try
                 {
-                    ret = Convert.ToInt64(result.Current.Value.ToString());
+                    ret = Convert.ToInt64(result.Current.Value);
                 }
                 catch(System.FormatException)
                 {
@@ -255,7 +255,7 @@ namespace Elvivik.KanjiSearch
 
         public System.Collections.IEnumerator GetEnumerator()
         {
-            return (System.Collections.IEnumerator)pairs.GetEnumerator();
+            return pairs.GetEnumerator();
         }
 
         protected class Kanji {

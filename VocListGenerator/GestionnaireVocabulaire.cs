@@ -38,10 +38,8 @@ namespace VocListGenerator
             modulesUtilises = new ArrayList();
             logicToPhysic = new Dictionary<string, string>();
             listeMots= new List<Word>();
-            String[][] conf = new List<String[]>(config.GetListSources()).ToArray();
-
             //parcours la liste des fichiers enregistré
-            foreach (String[] pair in conf)
+            foreach (String[] pair in config.GetListSources())
             {
                 //inscrit les nom des fichier
                 logicToPhysic[pair[1]] = pair[0];
@@ -79,7 +77,7 @@ namespace VocListGenerator
             for (int j = number; j > 0; j--)
             {
                 int rand = random.Next(_vocabulary.Count);
-                object elem = _vocabulary.GetRange(rand, 1).ToArray()[0];
+                object elem = _vocabulary[rand];
                 _vocabulary.RemoveAt(rand);
                 result.Add(elem);
             }
@@ -130,9 +128,7 @@ namespace VocListGenerator
 
         public override void SetUsedSourceByName(String name)
         {
-            String[] tmp = new String[1];
-            tmp[0] = name;
-            SetUsedSourceByName(tmp);
+            SetUsedSourceByName(new String[] { name });
         }
 
         public override void AddAnonSource(String path)
@@ -324,10 +320,8 @@ namespace VocListGenerator
             config.ReadConfig();
 
             ///on recré les signature
-            String[][] conf = new List<String[]>(config.GetListSources()).ToArray();
-
             //parcours la liste des fichiers enregistré
-            foreach (String[] pair in conf)
+            foreach (String[] pair in config.GetListSources())
             {
                 //inscrit les nom des fichier
                 logicToPhysic[pair[1]] = pair[0];

@@ -88,7 +88,7 @@ namespace VocListGenerator
                 int rand = random.Next(vocabulary.Count);
                 // Drawing and then removing the word means each word appears at most once in the
                 // result.
-                String[] elem = vocabulary.GetRange(rand, 1).ToArray()[0];
+                String[] elem = vocabulary[rand];
                 vocabulary.RemoveAt(rand);
                 // Results are filled from the end backwards, so slot number-1 is drawn first.
                 result[j-1] = elem;
