@@ -146,7 +146,7 @@ namespace VocListGenerator
         public override void DumpExerciceIntoFile(int number, int type, String filename)
         {
             //sélectionne le chargement des mots simples si l'exercice concerne les kanjis ou l'hiragana
-            if (type == 0 || type == 1)
+            if (type == (int)ExerciceType.KANJI || type == (int)ExerciceType.HIRAGANA)
             {
                 // For a kanji or reading exercise, lines with an empty written form are left out.
                 load(true);
@@ -194,13 +194,13 @@ namespace VocListGenerator
                 {
                     switch (type)
                     {
-                        case 0:
+                        case (int)ExerciceType.KANJI:
                             fichierGen.WriteLine(j + ". " + w.GetKanji());
                             break;
-                        case 1:
+                        case (int)ExerciceType.HIRAGANA:
                             fichierGen.WriteLine(j + ". " + w.GetPronciation());
                             break;
-                        case 2:
+                        case (int)ExerciceType.FRANCAIS:
                             fichierGen.WriteLine(j + ". " + w.GetFrançais());
                             break;
                         default:
